@@ -1,0 +1,20 @@
+using System;
+
+namespace dynaROCK_MiniRemote
+{
+    /// <summary>
+    /// Event payload pairing a device error code with its display text; both fields are public and
+    /// set only by the constructor.
+    /// </summary>
+    public class dr2EventArgs : EventArgs
+    {
+        public VALDELIO_EnumDr2Err dr2ErrCode;
+        public String dr2ErrText;
+
+        public dr2EventArgs( VALDELIO_EnumDr2Err err, String text )
+        {
+            dr2ErrCode = err;
+            dr2ErrText = text;
+        }
+    }
+}
