@@ -61,6 +61,7 @@ namespace dynaROCK_MiniRemote
             this.buttonUploadSeries = new System.Windows.Forms.Button();
             this.panel3 = new System.Windows.Forms.Panel();
             this.buttonConnectToDynarock = new System.Windows.Forms.Button();
+            this.buttonRS232Settings = new System.Windows.Forms.Button();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLbl_connected = new System.Windows.Forms.ToolStripStatusLabel();
             this.toolStripStatusLabel_MeasurementIsOn = new System.Windows.Forms.ToolStripStatusLabel();
@@ -179,6 +180,7 @@ namespace dynaROCK_MiniRemote
             // 
             this.panel3.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.panel3.Controls.Add(this.buttonConnectToDynarock);
+            this.panel3.Controls.Add(this.buttonRS232Settings);
             resources.ApplyResources(this.panel3, "panel3");
             this.panel3.Name = "panel3";
             // 
@@ -188,6 +190,13 @@ namespace dynaROCK_MiniRemote
             this.buttonConnectToDynarock.Name = "buttonConnectToDynarock";
             this.buttonConnectToDynarock.UseVisualStyleBackColor = true;
             this.buttonConnectToDynarock.Click += new System.EventHandler(this.buttonConnectToDynarock_Click);
+            // 
+            // buttonRS232Settings
+            // 
+            resources.ApplyResources(this.buttonRS232Settings, "buttonRS232Settings");
+            this.buttonRS232Settings.Name = "buttonRS232Settings";
+            this.buttonRS232Settings.UseVisualStyleBackColor = true;
+            this.buttonRS232Settings.Click += new System.EventHandler(this.buttonRS232Settings_Click);
             // 
             // statusStrip1
             // 
@@ -248,6 +257,7 @@ namespace dynaROCK_MiniRemote
         private System.Windows.Forms.Label labelAppname;
         private System.Windows.Forms.Button buttonUploadSeries;
         private System.Windows.Forms.Button buttonConnectToDynarock;
+        private System.Windows.Forms.Button buttonRS232Settings;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLbl_connected;
         private System.Windows.Forms.Panel panel4;

@@ -55,6 +55,8 @@ namespace dynaROCK_MiniRemote
 
             // This call is required by the Windows Form Designer.
             InitializeComponent();
+            SetSolmeviaUI();
+            Set4labUI();
 
             m_rs232DynaRock = new VALDELIO_RS232();
             folderBrowserDialog1 = new FolderBrowserDialog();
@@ -413,6 +415,7 @@ namespace dynaROCK_MiniRemote
                 m_rs232DynaRock.RS232Parameterset.DataBits = param.DataBits;
                 m_rs232DynaRock.RS232Parameterset.Parity = param.Parity;
                 m_rs232DynaRock.RS232Parameterset.StopBits = param.StopBits;
+                m_rs232DynaRock.RS232Parameterset.Handshake = param.Handshake;
 
                 // The values are saved so the next start uses the same port and line settings for
                 // its first connect attempt.
@@ -438,7 +441,7 @@ namespace dynaROCK_MiniRemote
             // HandleParamReadSuccess, which hides the wait form.
             try
             {
-                if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+                if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
                 {
                     // case 2a1 success dynaROCK reacts on REMOTE ON -- read all groups
                     toolStripStatusLbl_connected.Text = ResourceWrapper.Instance.GetResourceString("RS232_Connected");
@@ -502,7 +505,7 @@ namespace dynaROCK_MiniRemote
         {
             // dynaROCK has acknoledged setting of remote mode
 
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
                 try
                 {
@@ -587,7 +590,7 @@ namespace dynaROCK_MiniRemote
 
             // The group names themselves arrive one by one through HandleAddGroupNameEvent. This
             // event only marks the end of the list.
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
                 try
                 {
@@ -629,7 +632,7 @@ namespace dynaROCK_MiniRemote
         /// </summary>
         private void HandleAddGroupNameEvent(Object sender, dr2EventArgs e)
         {
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
                 // A failed entry is dropped without a message, so the list may have fewer entries
                 // than the device holds.
@@ -648,7 +651,7 @@ namespace dynaROCK_MiniRemote
             buttonConnectToDynarock_SetEnabled(true);
             // On success, dr2ErrText holds the result text shown to the user, so it appears in an
             // information box and not an error box.
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
 
 				MessageBox.Show(e.dr2ErrText,
@@ -677,7 +680,7 @@ namespace dynaROCK_MiniRemote
             // This is the last step of the connect chain, so the wait form is hidden here whether
             // the read succeeded or failed.
             HideWaitForm(); // case - 2p1s3
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
 
                 ListviewMeasurementParam_SetSubItemText(0, m_dr2Remote.MParam_Probetype);
@@ -862,11 +865,17 @@ namespace dynaROCK_MiniRemote
             }
         }
 
-        /// <summary>
-        /// Every call to this method has no effect, because the body is empty.
-        /// </summary>
         public void SetbuttonRS232SettingsEnabled(bool en)
         {
+            if (buttonRS232Settings.InvokeRequired)
+            {
+                buttonRS232Settings.BeginInvoke((MethodInvoker)
+                delegate { this.SetbuttonRS232SettingsEnabled(en); });
+            }
+            else
+            {
+                buttonRS232Settings.Enabled = en;
+            }
         }
 
         public void SetbuttonConnectToDynarockText(string txt)
@@ -1099,7 +1108,7 @@ namespace dynaROCK_MiniRemote
             // The handler for measurement values is subscribed only once the device confirms the
             // start. ActionsOnStopMeasurement removes it again, so readings are collected only
             // between start and stop.
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
                 // callback method for received ME,34000...
                 m_dr2Remote.dr2MeasurementValueAvailable += HandleMeasurementValueAvailable;
@@ -1127,7 +1136,7 @@ namespace dynaROCK_MiniRemote
         /// <param name="e"></param>
         private void HandleMeasurementStopped(Object sender, dr2EventArgs e)
         {
-            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+            if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
                 // The save prompt uses modal dialogs, so it runs from a one-shot 100 ms timer on
                 // the UI thread and not inside this reply handler.
@@ -1155,7 +1164,7 @@ namespace dynaROCK_MiniRemote
         {
             try
             {
-                if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_NO_ERR)
+                if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
                 {
                     double measurement_double;
                     // Only readings that parse as a number with the current culture are listed.

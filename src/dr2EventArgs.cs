@@ -11,10 +11,10 @@ namespace dynaROCK_MiniRemote
         public VALDELIO_EnumDr2Err dr2ErrCode;
         public String dr2ErrText;
 
-        public dr2EventArgs( VALDELIO_EnumDr2Err err, String text )
+        public dr2EventArgs( VALDELIO_EnumDr2Err dr2ErrCode, String dr2ErrText )
         {
-            dr2ErrCode = err;
-            dr2ErrText = text;
+            this.dr2ErrCode = dr2ErrCode;
+            this.dr2ErrText = dr2ErrText;
         }
     }
 }

@@ -1111,8 +1111,8 @@ namespace dynaROCK_MiniRemote
         {
             try
             {
-                dynaROCK_MiniRemote.VALDELIO_EnumDr2Err errCode = this.AnalyseAnswer(answer);
-                if (errCode == dynaROCK_MiniRemote.VALDELIO_EnumDr2Err.ERR_UNKNOWN_DR2ANSWERCODE)
+                VALDELIO_EnumDr2Err errCode = this.AnalyseAnswer(answer);
+                if (errCode == VALDELIO_EnumDr2Err.ERR_UNKNOWN_DR2ANSWERCODE)
                 {
                     // "END" terminates the list. Any other non-OK, non-error answer is one group
                     // name.
@@ -1134,7 +1134,7 @@ namespace dynaROCK_MiniRemote
                         SendStringAndStartTimer("ALL_GROUPNAMES_NEXT");
                     }
                 }
-                else if (errCode == dynaROCK_MiniRemote.VALDELIO_EnumDr2Err.ERR_OK)
+                else if (errCode == VALDELIO_EnumDr2Err.ERR_OK)
                 {
                     SendStringAndStartTimer("ALL_GROUPNAMES_NEXT");
                 }

@@ -16,7 +16,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("COM1")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public string Dr2ComPort {
             get {
                 return ((string)(this["Dr2ComPort"]));
@@ -29,7 +28,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("115200")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public int Dr2Baudrate {
             get {
                 return ((int)(this["Dr2Baudrate"]));
@@ -42,7 +40,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("One")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public global::System.IO.Ports.StopBits Dr2StopBits {
             get {
                 return ((global::System.IO.Ports.StopBits)(this["Dr2StopBits"]));
@@ -55,7 +52,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("8")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public int Dr2DataBits {
             get {
                 return ((int)(this["Dr2DataBits"]));
@@ -68,7 +64,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("None")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public global::System.IO.Ports.Parity Dr2Parity {
             get {
                 return ((global::System.IO.Ports.Parity)(this["Dr2Parity"]));
@@ -81,7 +76,6 @@ namespace dynaROCK_MiniRemote.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("None")]
-        [global::System.Configuration.SettingsManageabilityAttribute(global::System.Configuration.SettingsManageability.Roaming)]
         public global::System.IO.Ports.Handshake DR2Handshake {
             get {
                 return ((global::System.IO.Ports.Handshake)(this["DR2Handshake"]));

@@ -24,9 +24,14 @@ namespace dynaROCK_MiniRemote.RS232
 			RS232Parameterset.StopBits = StopBits.One;
 			RS232Parameterset.DataBits = 8;
 			RS232Parameterset.Handshake = Handshake.None;
-			// Overrides the "COM1" set above; the default only survives if the stored setting is
-			// never applied.
+			// The stored settings override the values set above, which only survive if the stored
+			// settings are never applied.
 			RS232Parameterset.PortName = Properties.Settings.Default.Dr2ComPort;
+			RS232Parameterset.Baudrate = (VALDELIO_EnumBaudrate)Properties.Settings.Default.Dr2Baudrate;
+			RS232Parameterset.Parity = Properties.Settings.Default.Dr2Parity;
+			RS232Parameterset.StopBits = Properties.Settings.Default.Dr2StopBits;
+			RS232Parameterset.DataBits = Properties.Settings.Default.Dr2DataBits;
+			RS232Parameterset.Handshake = Properties.Settings.Default.DR2Handshake;
 			m_IsOpen = false;
 
 			m_Answer = "";
