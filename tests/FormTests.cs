@@ -1,0 +1,53 @@
+using System.IO.Ports;
+using System.Linq;
+using System.Windows.Forms;
+using dynaROCK_MiniRemote.RS232;
+using Xunit;
+
+namespace dynaROCK_MiniRemote.Tests
+{
+    public class FormTests
+    {
+        [Fact]
+        public void MainWindowStartsWithTitleAndSixParameterRows()
+        {
+            using (Form1 form = new Form1())
+            {
+                ListView parameters = (ListView)form.Controls.Find("listView_Dr2MeasurementParameter", true).Single();
+
+                Assert.Equal("Dynamatic RL - Remote", form.Text);
+                Assert.Equal(new[] { "PROBE TYPE", "MATERIAL", "SCALE", "IMPACT DIRECTION", "LOWER LIMIT", "UPPER LIMIT" },
+                    parameters.Items.Cast<ListViewItem>().Select(item => item.Text));
+            }
+        }
+
+        [Fact]
+        public void SettingsDialogReturnsChangedAndKeptValues()
+        {
+            RS232Param param = new RS232Param();
+            param.PortName = "COM1";
+            param.Baudrate = VALDELIO_EnumBaudrate.VALDELIO_BD_115200;
+            param.DataBits = 7;
+            param.Parity = Parity.None;
+            param.StopBits = StopBits.Two;
+            param.Handshake = Handshake.RequestToSend;
+
+            using (DlgSetRS232Param dialog = new DlgSetRS232Param(param))
+            {
+                ((ComboBox)dialog.Controls.Find("comboBoxPortName", true).Single()).Text = "/dev/ttyUSB1";
+                ((ComboBox)dialog.Controls.Find("comboBoxBaudrate", true).Single()).SelectedItem = 9600;
+                ((ComboBox)dialog.Controls.Find("comboBoxParity", true).Single()).SelectedItem = Parity.Even;
+
+                RS232Param result = new RS232Param();
+                dialog.GetParameter(result);
+
+                Assert.Equal("/dev/ttyUSB1", result.PortName);
+                Assert.Equal(VALDELIO_EnumBaudrate.VALDELIO_BD_9600, result.Baudrate);
+                Assert.Equal(Parity.Even, result.Parity);
+                Assert.Equal(7, result.DataBits);
+                Assert.Equal(StopBits.Two, result.StopBits);
+                Assert.Equal(Handshake.RequestToSend, result.Handshake);
+            }
+        }
+    }
+}
