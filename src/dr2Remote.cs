@@ -317,6 +317,7 @@ namespace dynaROCK_MiniRemote
                 if (m_RemotePort.IsOpen)
                 {
                     m_Dr2RemoteMode = VALDELIO_EnumDr2RemoteMode.AnswerPendingAllGroupName;
+                    m_Dr2GroupNames.Clear();
 
                     //send command to dr2
                     SendStringAndStartTimer("ALL_GROUPNAMES_START");
@@ -734,9 +735,7 @@ namespace dynaROCK_MiniRemote
 
                     if (File.Exists(pathString))
                     {
-                        string fileExists = m_FileName;
-                        fileExists += " ";
-                        fileExists += ResourceWrapper.Instance.GetResourceString("FileExistsAskOvwr");
+                        string fileExists = String.Format(ResourceWrapper.Instance.GetResourceString("FileExistsAskOvwr"), m_FileName);
                         DialogResult askHowToContinueResult = MessageBox.Show(fileExists, ResourceWrapper.Instance.GetResourceString("LoadGroup"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
                         // If the user declines to overwrite, nothing is sent and the mode is left
@@ -1128,8 +1127,7 @@ namespace dynaROCK_MiniRemote
                             dr2AddGroupName(this, args);
                         }
                         // Names are appended in the order the device sends them, and ReadGroup's
-                        // grpIndex refers to this order. The list is not cleared here, so a second
-                        // ReadAllGroupNames adds the names again.
+                        // grpIndex refers to this order. ReadAllGroupNames empties the list first.
                         m_Dr2GroupNames.Add(answer);
                         SendStringAndStartTimer("ALL_GROUPNAMES_NEXT");
                     }

@@ -43,6 +43,11 @@ namespace dynaROCK_MiniRemote.Tests
                 Assert.Equal(VALDELIO_EnumDr2Err.ERR_OK, Next(all).dr2ErrCode);
                 Assert.Equal(new[] { "Shaft", "Flange" }, added.Select(e => e.dr2ErrText));
                 Assert.Equal(new[] { "Shaft", "Flange" }, link.Remote.Dr2GroupNames.Cast<string>());
+
+                ReadNames(link, "Gear", "Shaft");
+
+                Assert.Equal(VALDELIO_EnumDr2Err.ERR_OK, Next(all).dr2ErrCode);
+                Assert.Equal(new[] { "Gear", "Shaft" }, link.Remote.Dr2GroupNames.Cast<string>());
             }
         }
 
