@@ -72,10 +72,10 @@ namespace dynaROCK_MiniRemote.Tests
             return raised;
         }
 
-        public static dr2EventArgs Next(BlockingCollection<dr2EventArgs> raised, int timeout = 5000)
+        public static dr2EventArgs Next(BlockingCollection<dr2EventArgs> raised)
         {
             dr2EventArgs e;
-            Assert.True(raised.TryTake(out e, timeout), "event not raised");
+            Assert.True(raised.TryTake(out e, 5000), "event not raised");
             return e;
         }
 
