@@ -286,6 +286,11 @@ namespace dynaROCK_MiniRemote
         {
             try
             {
+                // The wait form of an earlier search is only hidden, so it is released here.
+                if (waitForm != null)
+                {
+                    waitForm.Dispose();
+                }
                 waitForm = new FormWaitForDynarockSearch();
                 // The progress bar range is 0 to the number of ports. With 4 ports, the steps
                 // reach 0, 1, 2 and 3 as each index in the list is tried.
@@ -1224,7 +1229,8 @@ namespace dynaROCK_MiniRemote
                         if (resSave == DialogResult.OK)
                         {
                             // save csv formatted data to selected file
-                            Properties.Settings.Default.DefaultFilenameMs = saveFileDialogDynarockData.FileName;
+                            // The folder is kept, since the next save opens the dialog there.
+                            Properties.Settings.Default.DefaultFilenameMs = Path.GetDirectoryName(saveFileDialogDynarockData.FileName);
                             Properties.Settings.Default.Save();
                             // The file is written as UTF-16 with a byte order mark and replaces
                             // any existing file. Each line ends with CRLF.

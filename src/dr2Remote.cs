@@ -33,14 +33,15 @@ namespace dynaROCK_MiniRemote
         private string m_MParam_Direction;
 
         private int actParamIdx = -1;
+        private VALDELIO_EnumDr2Err m_MParamErrCode;
         private GroupHeader m_GroupHeader;
         private string m_FilePath;
         private string m_FileName;
         /// <summary>
-        /// The timer is static, so every dr2Remote instance shares one timer. Each constructor adds
-        /// another Elapsed handler to it.
+        /// Each dr2Remote instance has its own answer timer, whose Elapsed handler the constructor
+        /// adds.
         /// </summary>
-        private static System.Timers.Timer dr2AnswerTimeoutTimer = new System.Timers.Timer();
+        private System.Timers.Timer dr2AnswerTimeoutTimer = new System.Timers.Timer();
 
         private bool m_IsMeasurementOn = false;
 
@@ -53,9 +54,9 @@ namespace dynaROCK_MiniRemote
             }
             set
             {
-                // Each assignment adds a subscription to the new port. The constructor has already
-                // subscribed to its own port, so assigning that same port again makes every answer
-                // handled twice.
+                // The subscription moves from the old port to the new one, so each answer is
+                // handled once, also when the same port is assigned again.
+                m_RemotePort.evRS232_AnswerAvailable -= new EventHandler(HandleAnswerAvailableEvent);
                 m_RemotePort = value;
                 m_RemotePort.evRS232_AnswerAvailable += new EventHandler(HandleAnswerAvailableEvent);
             }
@@ -357,6 +358,7 @@ namespace dynaROCK_MiniRemote
                     // Parameter reading always restarts at index 0. HandleAnswerAvailableEvent
                     // then advances actParamIdx up to 5.
                     actParamIdx = 0;
+                    m_MParamErrCode = VALDELIO_EnumDr2Err.ERR_OK;
                     m_Dr2RemoteMode = VALDELIO_EnumDr2RemoteMode.AnswerPendingReadMParam;
 
                     //send command to dr2
@@ -462,10 +464,10 @@ namespace dynaROCK_MiniRemote
                 // direction, and the next request sent is GET_MEASUREMENT_PARAMETER=4.
                 if (actParamIdx == 5)
                 {
-                    // Completion always reports ERR_OK, even if one of the six answers was an
-                    // error reply.
+                    // Completion reports ERR_OK unless one of the six answers was an error reply;
+                    // then it reports the code that AnalyseMParam noted.
                     m_Dr2RemoteMode = VALDELIO_EnumDr2RemoteMode.AnswerPendingIdle;
-                    args.dr2ErrCode = VALDELIO_EnumDr2Err.ERR_OK;
+                    args = new dr2EventArgs(dr2ErrCode: m_MParamErrCode, dr2ErrText: GetErrText(m_MParamErrCode));
 
                     if (dr2ReadMParamReady != null)
                     {
@@ -1194,8 +1196,10 @@ namespace dynaROCK_MiniRemote
                     return;
                 }
 
-                // An "OK" or error reply stores nothing and returns the mode to idle.
-                // HandleAnswerAvailableEvent still goes on with the next index afterwards.
+                // An "OK" or error reply stores nothing and returns the mode to idle. Its code is
+                // noted for the completion event. HandleAnswerAvailableEvent still goes on with
+                // the next index afterwards.
+                m_MParamErrCode = errCode;
                 m_Dr2RemoteMode = VALDELIO_EnumDr2RemoteMode.AnswerPendingIdle;
             }
             catch (IOException ex)

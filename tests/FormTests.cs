@@ -1,5 +1,6 @@
 using System.IO.Ports;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using dynaROCK_MiniRemote.RS232;
 using Xunit;
@@ -47,6 +48,32 @@ namespace dynaROCK_MiniRemote.Tests
                 Assert.Equal(7, result.DataBits);
                 Assert.Equal(StopBits.Two, result.StopBits);
                 Assert.Equal(Handshake.RequestToSend, result.Handshake);
+            }
+        }
+
+        [Fact]
+        public void SettingsOkChangesTheLiveParameters()
+        {
+            using (Form1 form = new Form1())
+            {
+                VALDELIO_RS232 port = (VALDELIO_RS232)typeof(Form1).GetField("m_rs232DynaRock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                port.RS232Parameterset.Handshake = Handshake.None;
+                Timer accept = new Timer { Interval = 100 };
+                accept.Tick += (sender, e) =>
+                {
+                    foreach (DlgSetRS232Param dialog in Application.OpenForms.OfType<DlgSetRS232Param>().ToList())
+                    {
+                        accept.Stop();
+                        ((ComboBox)dialog.Controls.Find("comboBoxHandshake", true).Single()).SelectedItem = Handshake.XOnXOff;
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                };
+                accept.Start();
+                form.Show();
+
+                ((Button)form.Controls.Find("buttonRS232Settings", true).Single()).PerformClick();
+
+                Assert.Equal(Handshake.XOnXOff, port.RS232Parameterset.Handshake);
             }
         }
     }

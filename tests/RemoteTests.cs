@@ -140,6 +140,8 @@ namespace dynaROCK_MiniRemote.Tests
                     Assert.Equal(VALDELIO_EnumDr2Err.ERR_OK, value.dr2ErrCode);
                     Assert.Equal(reading, value.dr2ErrText);
                 }
+                link.Send("501.0\n499.5");
+                Assert.Equal(new[] { "501.0", "499.5" }, new[] { Next(values).dr2ErrText, Next(values).dr2ErrText });
 
                 link.Remote.StopMeasurement();
                 link.Expect("STOP_SINGLE", "OK");
@@ -159,6 +161,8 @@ namespace dynaROCK_MiniRemote.Tests
                 link.Expect("REMOTE=1", "OK");
                 Next(remoteOn);
 
+                // Form1 closes the port from inside this event, as here.
+                link.Remote.dr2RemoteOff += (sender, e) => link.Port.Disconnect();
                 link.Remote.UnsetRemoteMode();
                 link.Expect("REMOTE=0", "OK");
 

@@ -171,12 +171,11 @@ namespace dynaROCK_MiniRemote.RS232
             }
             
             char singleChar;   
-			bool answerReceived = false;
 
-			// Stops at the first '\n', so a second reply already buffered in the same event stays
-			// unread until the next DataReceived event; with ReceivedBytesThreshold = 1 that event
-			// only fires when further bytes arrive.
-			while (answerReceived == false && RS232SerialPort.BytesToRead > 0) {
+			// Reads every reply already buffered, so two replies that arrive in the same event are
+			// each handled at once and in order. It stops when a handler has closed or replaced the
+			// port, as Form1 does on REMOTE=0 or while it searches the ports.
+			while (RS232SerialPort == sender && RS232SerialPort.BytesToRead > 0) {
 				// einzelne Zeichen auslesen
 				singleChar = (char)RS232SerialPort.ReadChar();
 				if (singleChar == '\n') { // ENDEKZEICHEN = \n gefunden
@@ -185,7 +184,6 @@ namespace dynaROCK_MiniRemote.RS232
 					// true.
 					m_AnswerAvailable = true;
 					m_Answer = "";
-					answerReceived = true;
 					if (evRS232_AnswerAvailable != null) {
 						evRS232_AnswerAvailable(this, e);		//Event werfen
 					}
