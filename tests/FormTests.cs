@@ -61,7 +61,8 @@ namespace dynaROCK_MiniRemote.Tests
                 Timer accept = new Timer { Interval = 100 };
                 accept.Tick += (sender, e) =>
                 {
-                    foreach (DlgSetRS232Param dialog in Application.OpenForms.OfType<DlgSetRS232Param>().ToList())
+                    DlgSetRS232Param dialog = Application.OpenForms.OfType<DlgSetRS232Param>().FirstOrDefault();
+                    if (dialog != null)
                     {
                         accept.Stop();
                         ((ComboBox)dialog.Controls.Find("comboBoxHandshake", true).Single()).SelectedItem = Handshake.XOnXOff;

@@ -161,7 +161,7 @@ namespace dynaROCK_MiniRemote.Tests
                 link.Expect("REMOTE=1", "OK");
                 Next(remoteOn);
 
-                // Form1 closes the port from inside this event, as here.
+                // Form1's HandleRemoteOffEvent closes the port from inside this event.
                 link.Remote.dr2RemoteOff += (sender, e) => link.Port.Disconnect();
                 link.Remote.UnsetRemoteMode();
                 link.Expect("REMOTE=0", "OK");
