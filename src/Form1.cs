@@ -126,7 +126,7 @@ namespace dynaROCK_MiniRemote
             {
                 m_rs232DynaRock.Disconnect();   // close port if still open
             }
-            catch (Exception excp)
+            catch (Exception)
             {
             }
         }
@@ -169,14 +169,14 @@ namespace dynaROCK_MiniRemote
                     }
                 }
             }
-            catch (Exception excp)
+            catch (Exception)
             {
                 // ignore exceptions on closing
                 try
                 {
                     m_rs232DynaRock.Disconnect();   // close port if still open
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
                 }
                 // If the device cannot be reached, the form is still allowed to close, so a broken
@@ -192,7 +192,7 @@ namespace dynaROCK_MiniRemote
                 {
                     m_rs232DynaRock.Disconnect();   // close port if still open
                 }
-                catch (Exception excp)
+                catch (Exception)
                 {
                     // ignore exceptions on closing
                 }
@@ -251,7 +251,7 @@ namespace dynaROCK_MiniRemote
                     ConnectToDynaRock();   // first try
                 }
             }
-            catch (UnauthorizedAccessException excp)
+            catch (UnauthorizedAccessException)
             {
                 // Access denied usually means another program holds the port. The UI goes back to
                 // the disconnected state without a message box.
@@ -318,7 +318,7 @@ namespace dynaROCK_MiniRemote
                     TryNextDynarockPort();
                 }
             }
-            catch (Exception excp)
+            catch (Exception)
             {
                 TryNextDynarockPort();
             }
@@ -336,7 +336,7 @@ namespace dynaROCK_MiniRemote
             {
                 err = m_rs232DynaRock.Disconnect();
             }
-            catch (Exception excp)
+            catch (Exception)
             {
                 // ignore error
             }
@@ -362,7 +362,7 @@ namespace dynaROCK_MiniRemote
                     {
                         err = m_rs232DynaRock.Connect();
                     }
-                    catch (Exception excp)
+                    catch (Exception)
                     {
                         // ignore error
                     }
@@ -372,7 +372,7 @@ namespace dynaROCK_MiniRemote
 	                    {
                             m_dr2Remote.SetRemoteMode();                           // turn on remote and wait for callback
 	                    }
-	                    catch (Exception excp)
+	                    catch (Exception)
 	                    {
                             // Ignore Error
 	                    }
