@@ -753,8 +753,7 @@ namespace dynaROCK_MiniRemote
                         // An existing file is emptied here, before the device is asked.
                         // AnalyseSeriesHeader then rewrites it from the start, and
                         // AnalyseSeriesData appends to it.
-                        FileStream fs2 = File.Create(pathString);
-                        fs2.Close();
+                        File.Create(pathString).Close();
 
                         string readGrpName = "READ_CR_GROUP=";
                         readGrpName += m_Dr2GroupNames[grpIndex];
@@ -887,7 +886,7 @@ namespace dynaROCK_MiniRemote
 
                     // A non-numeric or out-of-range count makes ToInt16 throw. The general catch
                     // below shows it and stops the transfer.
-                    m_GroupHeader.DataCount = (short)(System.Convert.ToInt16(temp));
+                    m_GroupHeader.DataCount = System.Convert.ToInt16(temp);
 
                     //Remove 'probetype systemname\r'
                     if ((index = seriesHeader.IndexOf("\r")) >= 0)
