@@ -17,7 +17,7 @@ namespace dynaROCK_MiniRemote
         dr2Remote m_dr2Remote = null;
         System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
 
-        private static System.Timers.Timer myTimer = new System.Timers.Timer();                             // klassenglobale Variable anlegen 
+        private static System.Timers.Timer CloseFormTimer = new System.Timers.Timer();                             // klassenglobale Variable anlegen 
         private static System.Timers.Timer SaveMeasurementTimer = new System.Timers.Timer(); 
 
         /// <summary>

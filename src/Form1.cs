@@ -79,7 +79,7 @@ namespace dynaROCK_MiniRemote
 
             // The group download reports completion only through this event, so the connect button
             // stays disabled until it fires.
-            m_dr2Remote.dr2GroupTransferOk        += HandleGroupLoadesSuccess;
+            m_dr2Remote.dr2GroupTransferOk        += HandleGroupLoadedSuccess;
 
             m_dr2Remote.dr2ReadMParamReady    += HandleParamReadSuccess;
 
@@ -139,7 +139,7 @@ namespace dynaROCK_MiniRemote
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The closing sequence takes two passes. The first pass cancels the close and sends
-            // REMOTE OFF. The acknowledgement closes the port and starts myTimer, and the timer
+            // REMOTE OFF. The acknowledgement closes the port and starts CloseFormTimer, and the timer
             // calls Close again. On that second pass the port is no longer open, so nothing is
             // cancelled.
             try
@@ -525,11 +525,11 @@ namespace dynaROCK_MiniRemote
 	                // form.
 	                if(shouldCloseForm)
 	                {
-		                myTimer.Interval = 100;
-		                myTimer.AutoReset = false;
-		                myTimer.SynchronizingObject = this;
-		                myTimer.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
-		                myTimer.Start();
+		                CloseFormTimer.Interval = 100;
+		                CloseFormTimer.AutoReset = false;
+		                CloseFormTimer.SynchronizingObject = this;
+		                CloseFormTimer.Elapsed += new System.Timers.ElapsedEventHandler(CloseFormTimer_Elapsed);
+		                CloseFormTimer.Start();
 	                }
                 }
                 catch (Exception exc)
@@ -539,11 +539,11 @@ namespace dynaROCK_MiniRemote
                     if(shouldCloseForm)
                     {
                         m_dr2Remote.Dr2IsInRemoteMode = false;
-                        myTimer.Interval = 100;
-                        myTimer.AutoReset = false;
-                        myTimer.SynchronizingObject = this;
-                        myTimer.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
-                        myTimer.Start();
+                        CloseFormTimer.Interval = 100;
+                        CloseFormTimer.AutoReset = false;
+                        CloseFormTimer.SynchronizingObject = this;
+                        CloseFormTimer.Elapsed += new System.Timers.ElapsedEventHandler(CloseFormTimer_Elapsed);
+                        CloseFormTimer.Start();
                     }
                     else
                     {
@@ -561,11 +561,11 @@ namespace dynaROCK_MiniRemote
                 if(shouldCloseForm)
                 {
                     m_dr2Remote.Dr2IsInRemoteMode = false;
-                    myTimer.Interval = 100;
-                    myTimer.AutoReset = false;
-                    myTimer.SynchronizingObject = this;
-                    myTimer.Elapsed += new System.Timers.ElapsedEventHandler(t_Elapsed);
-                    myTimer.Start();
+                    CloseFormTimer.Interval = 100;
+                    CloseFormTimer.AutoReset = false;
+                    CloseFormTimer.SynchronizingObject = this;
+                    CloseFormTimer.Elapsed += new System.Timers.ElapsedEventHandler(CloseFormTimer_Elapsed);
+                    CloseFormTimer.Start();
                     return;
                 }
 
@@ -579,7 +579,7 @@ namespace dynaROCK_MiniRemote
 	    /// This runs on the UI thread through the timer's SynchronizingObject. It is the second
 	    /// pass of the closing sequence.
 	    /// </summary>
-	    void t_Elapsed( object sender, System.Timers.ElapsedEventArgs e )
+	    void CloseFormTimer_Elapsed( object sender, System.Timers.ElapsedEventArgs e )
         { 
             this.Close();
         }
@@ -650,7 +650,7 @@ namespace dynaROCK_MiniRemote
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void HandleGroupLoadesSuccess(Object sender, dr2EventArgs e)
+        private void HandleGroupLoadedSuccess(Object sender, dr2EventArgs e)
         {
             // case 2c1s4
             buttonConnectToDynarock_SetEnabled(true);
@@ -717,7 +717,7 @@ namespace dynaROCK_MiniRemote
         private void buttonUploadSeries_Click(object sender, EventArgs e)
         {
             // Downloads the selected group into a folder chosen by the user. The reply comes later
-            // through HandleGroupLoadesSuccess.
+            // through HandleGroupLoadedSuccess.
             String path = "";
             try
             {
@@ -737,7 +737,7 @@ namespace dynaROCK_MiniRemote
                         Properties.Settings.Default.DefaultPath = path;
                         Properties.Settings.Default.Save();
                         // Disconnecting during a transfer is blocked until
-                        // HandleGroupLoadesSuccess enables the button again.
+                        // HandleGroupLoadedSuccess enables the button again.
                         buttonConnectToDynarock_SetEnabled(false);
                         // The list index is passed as the group index, which assumes the list
                         // order matches the device order.
@@ -1148,7 +1148,7 @@ namespace dynaROCK_MiniRemote
                 SaveMeasurementTimer.Interval = 100;
                 SaveMeasurementTimer.AutoReset = false;
                 SaveMeasurementTimer.SynchronizingObject = this;
-                SaveMeasurementTimer.Elapsed += new System.Timers.ElapsedEventHandler(mSaveTimer_Elapsed);
+                SaveMeasurementTimer.Elapsed += new System.Timers.ElapsedEventHandler(SaveMeasurementTimer_Elapsed);
                 SaveMeasurementTimer.Start();
             }
             else
@@ -1301,7 +1301,7 @@ namespace dynaROCK_MiniRemote
             ToolStripStatusLabel_MeasurementIsOn_SetText(ResourceWrapper.Instance.GetResourceString("MeasurementmodeOff"));
         }
 
-        private void mSaveTimer_Elapsed(object sender, EventArgs e)
+        private void SaveMeasurementTimer_Elapsed(object sender, EventArgs e)
         {
             // The timer is stopped so a pending elapse cannot run the save prompt a second time.
             SaveMeasurementTimer.Stop();
