@@ -379,7 +379,7 @@ namespace dynaROCK_MiniRemote
 
                         // The loop ends here while the REMOTE ON reply is still pending. That
                         // reply decides whether the search is finished.
-                        again = false;  // possibly found dynaROCK, we have entered case 2a5
+                        again = false;  // possibly found dynaROCK
                         break;  // end while loop
                     }
                 }
@@ -448,7 +448,7 @@ namespace dynaROCK_MiniRemote
             {
                 if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
                 {
-                    // case 2a1 success dynaROCK reacts on REMOTE ON -- read all groups
+                    // success: dynaROCK reacts on REMOTE ON -- read all groups
                     toolStripStatusLbl_connected.Text = ResourceWrapper.Instance.GetResourceString("RS232_Connected");
                     SetbuttonConnectToDynarockText(ResourceWrapper.Instance.GetResourceString("Disconnect_RS232"));
                     SetbuttonRS232SettingsEnabled(false);
@@ -478,7 +478,6 @@ namespace dynaROCK_MiniRemote
                     // not help. The search stops, and this port is closed.
                     if ((e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_REMOTE_DISABLED))
                     {
-                        // case 2a3
                         m_rs232DynaRock.Disconnect();                   // close serial port
                         MessageBox.Show(ResourceWrapper.Instance.GetResourceString("RES_DR2_ERR_REMOTE_DISABLED"),
                             ResourceWrapper.Instance.GetResourceString("Connect_RS232"),
@@ -584,7 +583,6 @@ namespace dynaROCK_MiniRemote
             this.Close();
         }
         /// <summary>
-        /// case 2a2 
         /// respond on ReadAllGroupNames event. dynaROCK sends all available group numbers and group names 
         /// and we store them in list memory
         /// </summary>
@@ -599,7 +597,6 @@ namespace dynaROCK_MiniRemote
             {
                 try
                 {
-                    // 2a4
                     if (m_dr2Remote.Dr2GroupNames.Count > 0)
                     {
                         // Upload stays disabled when the device has no stored groups.
@@ -646,13 +643,12 @@ namespace dynaROCK_MiniRemote
         }
 
         /// <summary>
-        /// case 2c1  groups are stored on dynaROCK - update list with group numbers and names
+        /// the group download has ended - shows its result
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void HandleGroupLoadedSuccess(Object sender, dr2EventArgs e)
         {
-            // case 2c1s4
             buttonConnectToDynarock_SetEnabled(true);
             // On success, dr2ErrText holds the result text shown to the user, so it appears in an
             // information box and not an error box.
@@ -673,18 +669,18 @@ namespace dynaROCK_MiniRemote
 
 
         /// <summary>
-        /// case 2d1 param are on the dynaROCK
+        /// param are on the dynaROCK
         /// update list with all measurement parameters
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         void HandleParamReadSuccess(Object sender, dr2EventArgs e)
         {
-            // case 2c1s1 enabled start measurement button
+            // enable start measurement button
             buttonStartMeasurement_SetEnabled(true);
             // This is the last step of the connect chain, so the wait form is hidden here whether
             // the read succeeded or failed.
-            HideWaitForm(); // case - 2p1s3
+            HideWaitForm();
             if (e.dr2ErrCode == VALDELIO_EnumDr2Err.ERR_OK)
             {
 
